@@ -53,14 +53,13 @@ namespace FensaLix
        /// <summary>
        /// The thresholds are tested from the worst class to the best. Each later test that passes
        /// overwrites the letter, so the last one that holds is the result. With EPi_lim = 100 the
-       /// thresholds are G above 280, F below 280, E below 199, D below 146, C below 118, B below
+       /// thresholds are G from 280, F below 280, E below 199, D below 146, C below 118, B below
        /// 87, A below 59 and A+ below 34.
        /// </summary>
        public static string ClasseEnergetica(double EPi_lim, double EPgl)
        {
-           // If EPgl equals the G/F threshold exactly, no test passes and "NC" is returned.
            string s = "NC";
-           if (EPgl > (2.5 * EPi_lim) + 30)
+           if (EPgl >= (2.5 * EPi_lim) + 30)
                s = "G";
            if (EPgl < (2.5 * EPi_lim) + 30)
                s = "F";

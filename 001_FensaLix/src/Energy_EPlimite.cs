@@ -6,7 +6,7 @@ namespace FensaLix
 	/// <summary>
 	/// Norma di riferimento art. 6 del DLGS 192
 	/// </summary>
-	class Energy_EPlimite
+	public class Energy_EPlimite
 	{
 		#region variabili private
 		/// <summary>

@@ -240,8 +240,44 @@ namespace FensaLix
 		/// Verifica se nel paramento opaco serva un intonaco fibroso traspirante per evitare la formazione di condensa. 
 		/// Appendice B pagina 18 norma UNI EN ISO 13788
 		/// </summary>
+		/// <param name="dati">riga 0: [0,0] temperatura interna, [0,1] esterna, [0,2] umidità relativa interna,
+		/// [0,3] esterna (0-1); righe 1..n gli strati dall'interno all'esterno: [k,0] spessore, [k,1] conducibilità,
+		/// [k,2] mu. In uscita 7 colonne: per lo strato k, sulla sua faccia esterna, [k,3] temperatura, [k,4] pressione
+		/// di saturazione, [k,5] pressione di vapore, [k,6] 1 se c'è condensa; [0,6] 1 se condensa uno strato.</param>
 		public static void VerificaGlaser(ref double[,] dati)
 		{
+			int n = dati.GetLength(0) - 1;
+			double[,] ris = new double[n + 1, 7];
+			for (int i = 0; i <= n; i++)
+				for (int j = 0; j < dati.GetLength(1) && j < 7; j++)
+					ris[i, j] = dati[i, j];
+			// Strati dall'esterno verso l'interno, così i primi n-k sono quelli oltre lo strato k.
+			double[,] strat = new double[n, 2];
+			double SdTot = 0;
+			for (int k = 1; k <= n; k++)
+			{
+				strat[n - k, 0] = dati[k, 0];
+				strat[n - k, 1] = dati[k, 1];
+				SdTot += Sd(dati[k, 2], dati[k, 0]);
+			}
+			double rt = Rt(strat, 1);
+			double pe = Pve(dati[0, 3], Psat(dati[0, 1]));
+			double pi = Pve(dati[0, 2], Psat(dati[0, 0]));
+			double SdEst = 0;
+			for (int k = n; k >= 1; k--)
+			{
+				ris[k, 3] = Tn(0.04 + Energy_UniEnIso6946.Rtot(n - k, strat), rt, dati[0, 0], dati[0, 1]);
+				ris[k, 4] = Psat(ris[k, 3]);
+				// La pressione di vapore è lineare nello Sd cumulato dall'esterno, come Tn nella resistenza.
+				ris[k, 5] = Tn(SdEst, SdTot, pi, pe);
+				if (ris[k, 5] > ris[k, 4])
+				{
+					ris[k, 6] = 1;
+					ris[0, 6] = 1;
+				}
+				SdEst += Sd(dati[k, 2], dati[k, 0]);
+			}
+			dati = ris;
 		}
 		#endregion
 	}

@@ -190,8 +190,8 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double  e(double conducibilita, double rho, double Cp)
 		{
-			// Returns λ·ρ·c; this is the square of the usual effusivity.
-			return conducibilita*rho*Cp;
+			// Effusivity sqrt(λ·ρ·c).
+			return System.Math.Sqrt(conducibilita*rho*Cp);
 		}
 		/// <summary>
 		/// Determina la conduttanza di una stratigrafia mono spessore. La norma acondotta un metodo grossolano per la considerazione

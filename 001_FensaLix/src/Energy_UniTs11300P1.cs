@@ -23,7 +23,7 @@ namespace FensaLix
             double volAria = 1200;
             for(int i=0;i<NumeroVani;i++)
             {
-                ventVol+=(Volume[i]*ricambi[i])/3600;
+                ventVol+=(bvek[i]*Volume[i]*ricambi[i])/3600;
             }
             tmp = ventVol * volAria;
             return tmp;
@@ -483,11 +483,10 @@ namespace FensaLix
                 double Theta_ar = 11; //K 
                 for (int i = 0; i < NumeroElementi; i++)
                 {
-                    // AlfaElemento is in degrees. 3.14/180 converts it to radians for the cosine,
-                    // so 90° gives a cosine close to 0.
-                    tmp1 = AreaElemento[i] * Math.Cos((3.14 / 180) * AlfaElemento[i]);
-                    Deltatheta_er = Deltatheta_er * emissivity[i];
-                    out1 = out1 + (h_eref * Ue[i] * tmp1 * Deltatheta_er * Theta_ar);
+                    // AlfaElemento is in degrees. Math.PI/180 converts it to radians for the cosine,
+                    // so 90° gives a cosine of 0. Each element uses 5 K times its own emissivity.
+                    tmp1 = AreaElemento[i] * Math.Cos((Math.PI / 180) * AlfaElemento[i]);
+                    out1 = out1 + (h_eref * Ue[i] * tmp1 * Deltatheta_er * emissivity[i] * Theta_ar);
                 }
                 return out1;
             }
@@ -538,10 +537,9 @@ namespace FensaLix
                 double Theta_ar = 11; //K 
                 for (int i = 0; i < NumeroElementi; i++)
                 {
-                    // Same degree-to-radian conversion as in the heating ExtraFlusso.
-                    tmp1 = AreaElemento[i] * Math.Cos((3.14 / 180) * AlfaElemento[i]);
-                    Deltatheta_er = Deltatheta_er * emissivity[i];
-                    out1 = out1 + (h_eref * Ue[i] * tmp1 * Deltatheta_er * Theta_ar);
+                    // Same degree-to-radian conversion and emissivity as in the heating ExtraFlusso.
+                    tmp1 = AreaElemento[i] * Math.Cos((Math.PI / 180) * AlfaElemento[i]);
+                    out1 = out1 + (h_eref * Ue[i] * tmp1 * Deltatheta_er * emissivity[i] * Theta_ar);
                 }
                 return out1;
             }
@@ -655,7 +653,7 @@ namespace FensaLix
                         c = 110000 * Af;
                         break;
                     case (3):
-                        c = 16500 * Af;
+                        c = 165000 * Af;
                         break;
                     case (4):
                         c = 260000 * Af;
