@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
 using FensaLix;
 
 namespace Example
@@ -9,6 +14,76 @@ namespace Example
         static void Main(string[] args)
         {
             FensaLixSection();
+            if (args.Length < 3)
+                return;
+            string db = Path.GetFullPath(args[2]);
+            XmlToSqLiteSection(args[0], args[1], db);
+            UnitsSection(db);
+        }
+
+        // Nuovo database dallo schema, esportazione del CAD dove il codice la attende, conversione.
+        static void XmlToSqLiteSection(string progetto, string sincro, string db)
+        {
+            File.Delete(db);
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
+            {
+                conn.Open();
+                new SQLiteCommand(File.ReadAllText(Path.Combine(Application.StartupPath, "Schema.sql")), conn).ExecuteNonQuery();
+            }
+            File.Copy(sincro, Application.StartupPath + "\\syncronous.xml", true);
+            XmlDocument project = new XmlDocument();
+            project.Load(progetto);
+            Console.WriteLine("XmlToSqLite: coerenza dei vani {0}", XmlToSqLite.XmlToSqLite.CoerencyControl(project));
+            using (SQLiteConnection conn = XmlToSqLite.XmlToSqLite.InsertDataIntoSQlite(db, project))
+            {
+                Stampa(conn, "SELECT ID,Nome,Sup_int,Sup_est,Volume,Altezza,Piano,ZE,Sync FROM Vani ORDER BY ID");
+                Stampa(conn, "SELECT ID,Nome,ID_ARCHLINE,Tipo,Vano,Vano_adiacente,Disperdente,Sup_int,Sup_est,Sup_disp,Volume,Volume_disp,Container,Sync FROM Elementi ORDER BY ID");
+            }
+        }
+
+        static void Stampa(SQLiteConnection conn, string sql)
+        {
+            using (SQLiteDataReader r = new SQLiteCommand(sql, conn).ExecuteReader())
+            {
+                string[] nomi = new string[r.FieldCount];
+                for (int i = 0; i < nomi.Length; i++)
+                    nomi[i] = r.GetName(i);
+                Console.WriteLine("XmlToSqLite: " + string.Join(" | ", nomi));
+                while (r.Read())
+                {
+                    object[] valori = new object[r.FieldCount];
+                    r.GetValues(valori);
+                    Console.WriteLine("XmlToSqLite: " + string.Join(" | ", valori));
+                }
+            }
+        }
+
+        // Trasmittanze del chiamante per tipo di elemento (1 muro, 2 solaio, 3 falda, 4 finestra, 5 porta).
+        static readonly Dictionary<long, double> U = new Dictionary<long, double> { { 1, 0.35 }, { 2, 0.3 }, { 3, 0.28 }, { 4, 1.8 }, { 5, 2.0 } };
+
+        static void UnitsSection(string db)
+        {
+            List<long> vani = new List<long>();
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
+            {
+                conn.Open();
+                List<long[]> elementi = new List<long[]>();
+                using (SQLiteDataReader r = new SQLiteCommand("SELECT ID,Tipo FROM Elementi", conn).ExecuteReader())
+                    while (r.Read())
+                        elementi.Add(new[] { r.GetInt64(0), r.GetInt64(1) });
+                foreach (long[] e in elementi)
+                {
+                    SQLiteCommand ins = new SQLiteCommand("INSERT INTO Caratteristiche_termofisiche(ID,Valore_U) VALUES(@id,@u)", conn);
+                    ins.Parameters.AddWithValue("@id", e[0]);
+                    ins.Parameters.AddWithValue("@u", U[e[1]]);
+                    ins.ExecuteNonQuery();
+                }
+                using (SQLiteDataReader r = new SQLiteCommand("SELECT ID FROM Vani ORDER BY ID", conn).ExecuteReader())
+                    while (r.Read())
+                        vani.Add(r.GetInt64(0));
+            }
+            foreach (int vano in vani)
+                Console.WriteLine("UNITS: vano {0}: btr,x {1:F4}, temperatura {2:F2} C", vano, UNITS.Btrx.CalculateBTRX(db, vano), UNITS.Btrx.CalculateRoomTemperature(db, vano));
         }
 
         // Muro di esempio dall'interno all'esterno: intonaco, laterizio, isolante, intonaco.

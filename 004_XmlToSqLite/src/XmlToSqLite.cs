@@ -206,14 +206,13 @@ namespace XmlToSqLite
             {
                 result.Add(int.Parse(near[i].Attributes["ID"].InnerText));
             }
-            // Removing at j shifts the later items down without j being decremented, so three or
-            // more equal IDs in a row may leave one duplicate.
+            // After RemoveAt(j) the next item moves into j, so j steps back to check it too.
             for (int i = 0; i < result.Count; i++)
             {
                 for (int j = i + 1; j < result.Count; j++)
                 {
                     if (result[i] == result[j])
-                        result.RemoveAt(j);
+                        result.RemoveAt(j--);
                 }
             }
             return result;
@@ -620,9 +619,8 @@ namespace XmlToSqLite
                     levelname = temp;
                 }
             }
-            // Levels are shifted so the lowest one becomes 0. A negative lowest level is left as
-            // it is.
-            if (levelname > 0)
+            // Levels are shifted so the lowest one becomes 0, also when it is negative.
+            if (levelname != 0)
             {
                 foreach (XmlNode node in document.SelectNodes("ARCHXPProjectForEnergyBrowser/Room"))
                 {
@@ -636,9 +634,9 @@ namespace XmlToSqLite
             XmlDocument syncronousF = new XmlDocument();
             syncronousF.InnerXml = "<CountElement>" +
                 "<CountWall>" + project.SelectNodes("//Wall").Count + "</CountWall>" +
-                "<CountDoor>" + project.SelectNodes("//Floor").Count + "</CountDoor>" +
-                "<CountWall>" + project.SelectNodes("//Roof").Count + "</CountWall>" +
-                "<CountWall>" + project.SelectNodes("//Window").Count + "</CountWall>" +
+                "<CountFloor>" + project.SelectNodes("//Floor").Count + "</CountFloor>" +
+                "<CountRoof>" + project.SelectNodes("//Roof").Count + "</CountRoof>" +
+                "<CountWindow>" + project.SelectNodes("//Window").Count + "</CountWindow>" +
                 "<CountDoor>" + project.SelectNodes("//Door").Count + "</CountDoor>" +
                 "</CountElement>";
             syncronousF.Save(filename);
