@@ -20,9 +20,13 @@ namespace Tests
             return conn;
         }
 
-        public static void Esegui(SQLiteConnection conn, string sql)
+        // I valori vanno nei parametri @p0, @p1, ...
+        public static void Esegui(SQLiteConnection conn, string sql, params object[] valori)
         {
-            new SQLiteCommand(sql, conn).ExecuteNonQuery();
+            SQLiteCommand cmd = new SQLiteCommand(sql, conn);
+            for (int i = 0; i < valori.Length; i++)
+                cmd.Parameters.AddWithValue("@p" + i, valori[i]);
+            cmd.ExecuteNonQuery();
         }
 
         public static double Num(SQLiteConnection conn, string sql)
@@ -138,7 +142,8 @@ namespace Tests
         public void SincXml_ValoriSalvatiSulleRigheSincronizzate()
         {
             using (SQLiteConnection c = Db.Nuovo(Path.Combine(dir, "energia.db")))
-                Db.Esegui(c, "INSERT INTO Zone_energetiche(ID,Nome,Tipologia) VALUES (0,'a',0),(1,'b',1),(2,'c',2),(3,'d',3)");
+                for (int ze = 0; ze < 4; ze++)
+                    Db.Esegui(c, "INSERT INTO Zone_energetiche(ID,Nome,Tipologia) VALUES (@p0,@p1,@p0)", ze, "Zona " + ze);
             File.WriteAllText(Path.Combine(dir, "Sinc.xml"), "<Sinc>" + Record(11, -1, 1) + Record(14, -1, 1) + "<Vano><ID>2</ID><ZE>2</ZE></Vano></Sinc>");
             using (SQLiteConnection c = Converti(Progetto(), false))
             {
