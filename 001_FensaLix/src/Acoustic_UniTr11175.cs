@@ -533,16 +533,15 @@ public class Acoustic_UniTr11175
 			
 			
 			// The outer loop stops at the first row whose header exceeds ms. ms at or beyond 900
-			// runs past the last row, and mmp at or beyond 500 past the last column. Both throw
-			// IndexOutOfRangeException.
-			for (i=0;TR[i][0] <= ms;i++)
+			// stops at the last row, and mmp at or beyond 500 at the last column.
+			for (i=0;i < TR.Length-1 && TR[i][0] <= ms;i++)
 			{
 				// j is searched again on every outer pass; only the final search is used.
-				for (j=0;TR[0][j] <= mmp;j++) {}
+				for (j=0;j < TR[0].Length-1 && TR[0][j] <= mmp;j++) {}
 			}
 
-			// The result is the row and column just above ms and mmp; ms below 100 stops at row 0
-			// and returns a header value.
+			// The result is the row and column just above ms and mmp, or the last ones beyond the
+			// table; ms below 100 stops at row 0 and returns a header value.
 			risultato = TR[i][j];
 			
 			return risultato;

@@ -52,7 +52,7 @@ namespace FensaLix
            /// <summary>
            /// Period 1 fills the January–April and October–December days, and period 2 fills the
            /// complementary months. For one zone, the two periods add up to the whole month; for
-           /// zone 4 in April, 15 + 16 = 31. An unknown periodo or Zclima leaves every month at 0.
+           /// zone 4 in April, 15 + 15 = 30. An unknown periodo or Zclima leaves every month at 0.
            /// </summary>
            public static double Giorni(int Zclima, int periodo, int mese)
            {
@@ -114,12 +114,12 @@ namespace FensaLix
                                giorni[8]=30;giorni[9]=31;giorni[10]=14;giorni[11]=0;
                                break;
                            case 4:
-                               giorni[0]=0;giorni[1]=0;giorni[2]=0;giorni[3]=16;giorni[4]=31;
+                               giorni[0]=0;giorni[1]=0;giorni[2]=0;giorni[3]=15;giorni[4]=31;
                                giorni[5]=30;giorni[6]=31;giorni[7]=31;
                                giorni[8]=30;giorni[9]=31;giorni[10]=0;giorni[11]=0;
                                break;
                            case 5:
-                               giorni[0]=0;giorni[1]=0;giorni[2]=0;giorni[3]=16;giorni[4]=31;
+                               giorni[0]=0;giorni[1]=0;giorni[2]=0;giorni[3]=15;giorni[4]=31;
                                giorni[5]=30;giorni[6]=31;giorni[7]=31;
                                giorni[8]=30;giorni[9]=14;giorni[10]=0;giorni[11]=0;
                                break;

@@ -97,11 +97,11 @@ namespace FensaLix
                                 giorni[6] = 31; giorni[7] = 31; giorni[8] = 30; giorni[9] = 31; giorni[10] = 14; giorni[11] = 0;
                                 break;
                             case (4):
-                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 16; giorni[4] = 31; giorni[5] = 30;
+                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 15; giorni[4] = 31; giorni[5] = 30;
                                 giorni[6] = 31; giorni[7] = 31; giorni[8] = 30; giorni[9] = 31; giorni[10] = 0; giorni[11] = 0;
                                 break;
                             case (5):
-                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 16; giorni[4] = 31; giorni[5] = 30;
+                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 15; giorni[4] = 31; giorni[5] = 30;
                                 giorni[6] = 31; giorni[7] = 31; giorni[8] = 30; giorni[9] = 14; giorni[10] = 0; giorni[11] = 0;
                                 break;
                             case (6):
@@ -359,12 +359,12 @@ namespace FensaLix
                                 giorni[10] = 14; giorni[11] = 0;
                                 break;
                             case (4):
-                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 16; giorni[4] = 31;
+                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 15; giorni[4] = 31;
                                 giorni[5] = 30; giorni[6] = 31; giorni[7] = 31; giorni[8] = 30; giorni[9] = 31;
                                 giorni[10] = 0; giorni[11] = 0;
                                 break;
                             case (5):
-                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 16; giorni[4] = 31;
+                                giorni[0] = 0; giorni[1] = 0; giorni[2] = 0; giorni[3] = 15; giorni[4] = 31;
                                 giorni[5] = 30; giorni[6] = 31; giorni[7] = 31; giorni[8] = 30; giorni[9] = 14;
                                 giorni[10] = 0; giorni[11] = 0;
                                 break;
@@ -720,11 +720,11 @@ namespace FensaLix
                 // = 17 and Aw/Af = 0.1 give 8.1 + 1 - 1.3 = 7.8.
                 A = cu + (tao(Af, TipStrut, Htradj, Hveadj) / gam0) - (gamw * (Aw / Af));
 
-                // Unlike heating, a ratio of 0 or below gives 1, and only a ratio of exactly 1
-                // uses A/(A+1).
+                // Unlike heating, the exponents are negative, a ratio of 0 or below gives 1, and
+                // only a ratio of exactly 1 uses A/(A+1).
                 if ((rapp > 0) && (rapp != 1))
                 {
-                    out1 = (1 - Math.Pow(rapp, A)) / (1 - Math.Pow(rapp, A + 1));
+                    out1 = (1 - Math.Pow(rapp, -A)) / (1 - Math.Pow(rapp, -(A + 1)));
                 }
                 else
                 {
