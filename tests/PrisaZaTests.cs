@@ -55,6 +55,15 @@ namespace Tests
             Assert.Equal(atteso, File.ReadAllText(File_(a1)));
         }
 
+        // Le lettere accentate del file restano come sono.
+        [Fact]
+        public void Add_LettereAccentateRestano()
+        {
+            File.WriteAllText(File_(a1), Menu.Replace("Esistente", "Città"));
+            Main_(a1, "add", "Energia", "Calcolo U", "CALCOLA_U");
+            Assert.Contains("POPUP \"Città\"", File.ReadAllText(File_(a1)));
+        }
+
         [Fact]
         public void Remove_TogliePopupELasciaIlResto()
         {

@@ -91,7 +91,7 @@ namespace PrisaZa
 
 
                             oldLsp = oldLsp.Replace("�", "à");
-                            oldLsp = oldLsp.Replace("à", "y");
+                            oldLsp = oldLsp.Replace("Ã\u00A0", "à");
 
                             System.IO.File.WriteAllText(macroFile, oldLsp);
 
