@@ -29,6 +29,7 @@ namespace Tests
                 Elemento(c, 4, 2, 3, 12, 1);
                 Elemento(c, 5, 4, -1, 10, 0.5);
                 Elemento(c, 6, 1, 2, 8, 0.25);
+                Elemento(c, 7, 3, 2, 5, 1);
             }
         }
 
@@ -58,6 +59,14 @@ namespace Tests
             Assert.Equal(0, Btrx.CalculateBTRX(db, 1));
             Assert.Equal(0, Btrx.CalculateBTRX(db, 4));
             Assert.Equal(20, Btrx.CalculateRoomTemperature(db, 4));
+        }
+
+        // Il vano 3 confina solo con il vano 2, non riscaldato: nessuna somma conta, btr,x 0 e non NaN.
+        [Fact]
+        public void VanoSenzaScambiContati_ZeroNonNaN()
+        {
+            Assert.Equal(0, Btrx.CalculateBTRX(db, 3));
+            Assert.Equal(20, Btrx.CalculateRoomTemperature(db, 3));
         }
     }
 }
