@@ -101,8 +101,10 @@ namespace Tests
                 // muro esterno 11: (4+0,2+0,3) * (12/4 + 0,3*(1+0,5*2)) = 16,2; volume (12+16,2+radice(194,4))*0,3/3
                 Assert.Equal("1|-1|16.2", Db.Col(c, "SELECT Disperdente||'|'||Vano_adiacente||'|'||Sup_est FROM Elementi WHERE ID_ARCHLINE=11"));
                 Assert.Equal(4.2143, Db.Num(c, "SELECT Volume FROM Elementi WHERE ID_ARCHLINE=11"), 4);
-                // parete in comune: una riga per vano verso l'altro, non disperdente, metà volume (15*3*0,2/3 = 3)
-                Assert.Equal("1,2,0,1.5|2,1,0,1.5", Db.Col(c, "SELECT Vano||','||Vano_adiacente||','||Disperdente||','||Volume FROM Elementi WHERE ID_ARCHLINE=12 ORDER BY Vano"));
+                // parete in comune: una riga per vano verso l'altro, non disperdente, volume intero (15*3*0,2/3 = 3), disperdente la metà
+                Assert.Equal("1,2,0,3.0,1.5|2,1,0,3.0,1.5", Db.Col(c, "SELECT Vano||','||Vano_adiacente||','||Disperdente||','||Volume||','||Volume_disp FROM Elementi WHERE ID_ARCHLINE=12 ORDER BY Vano"));
+                // solaio 16: volume intero, disperdente la metà
+                Assert.Equal(2, Db.Num(c, "SELECT Volume/Volume_disp FROM Elementi WHERE ID_ARCHLINE=16"), 3);
                 // il primo solaio del piano 0 va verso terra, il soffitto verso l'esterno
                 Assert.Equal("SOLAIO 16 - Terreno,-2|SOLAIO 17 - Esterno,-1", Db.Col(c, "SELECT Nome||','||Vano_adiacente FROM Elementi WHERE Vano=1 AND Tipo=2 ORDER BY ID_ARCHLINE"));
                 // la finestra sta nel muro 11, verso l'esterno
@@ -117,16 +119,18 @@ namespace Tests
             Assert.False(File.Exists(Application.StartupPath + "\\syncronous.xml"));
         }
 
-        // Una porta nella parete in comune: vano adiacente dal muro che la contiene, metà volume non disperdente.
+        // Una porta e una finestra nella parete in comune: vano adiacente dal muro che le contiene, volume intero, metà disperdente.
         [Fact]
         public void Porta_NellaPareteInComune()
         {
             XmlDocument p = Progetto();
             XmlNode w12 = p.SelectSingleNode("//Room[@ID=1]/Wall[@ID=12]");
-            w12.ParentNode.InsertAfter(Frammento(p, "<Door ID='19'><Set>Porta</Set><x>0.9</x><y>2.1</y><Area>1.89</Area><Compass>270</Compass><Gradient>90</Gradient><OtherSideRoomID>2</OtherSideRoomID></Door>"), w12);
+            w12.ParentNode.InsertAfter(Frammento(p, "<Door ID='19'><Set>Porta</Set><x>0.9</x><y>2.1</y><Area>1.89</Area><Compass>270</Compass><Gradient>90</Gradient><OtherSideRoomID>2</OtherSideRoomID></Door>"
+                + "<Window ID='20'><Set>Finestra</Set><x>1</x><y>1</y><Area>1</Area><Compass>270</Compass><Gradient>90</Gradient><OtherSideRoomID>2</OtherSideRoomID></Window>"), w12);
             using (SQLiteConnection c = Converti(p))
             {
-                Assert.Equal("5|1|2|0|0.189|0.378", Db.Col(c, "SELECT Tipo||'|'||Vano||'|'||Vano_adiacente||'|'||Disperdente||'|'||Volume||'|'||Volume_disp FROM Elementi WHERE ID_ARCHLINE=19"));
+                Assert.Equal("5|1|2|0|0.378|0.189", Db.Col(c, "SELECT Tipo||'|'||Vano||'|'||Vano_adiacente||'|'||Disperdente||'|'||Volume||'|'||Volume_disp FROM Elementi WHERE ID_ARCHLINE=19"));
+                Assert.Equal("4|0.2|0.1", Db.Col(c, "SELECT Tipo||'|'||Volume||'|'||Volume_disp FROM Elementi WHERE ID_ARCHLINE=20"));
                 Assert.Equal(Db.Num(c, "SELECT ID FROM Elementi WHERE ID_ARCHLINE=12 AND Vano=1"), Db.Num(c, "SELECT Container FROM Elementi WHERE ID_ARCHLINE=19"));
             }
         }
@@ -193,6 +197,17 @@ namespace Tests
             Assert.Equal(4.1, double.Parse(w11.SelectSingleNode("LineLength").InnerText), 9);
             Assert.Equal("20.1|60.3", p.SelectSingleNode("//Room[@ID=1]/RoomArea").InnerText + "|" + p.SelectSingleNode("//Room[@ID=1]/RoomVolume").InnerText);
             Assert.Equal(20.1, double.Parse(p.SelectSingleNode("//Floor[@ID=16]/Area").InnerText), 9);
+        }
+
+        // Un vano con soli solai di spessore 0 riceve il solaio verso l'esterno che manca (2*20 m²).
+        [Fact]
+        public void DetectExternalFloor_SoloSolaiSenzaSpessore()
+        {
+            XmlDocument p = Progetto();
+            foreach (XmlNode t in p.SelectNodes("//Room[@ID=1]/Floor/Thickness"))
+                t.InnerText = "0";
+            X.detectExternalFloor(p);
+            Assert.Equal("40|-1", p.SelectSingleNode("//Room[@ID=1]/Floor[3]/Area").InnerText + "|" + p.SelectSingleNode("//Room[@ID=1]/Floor[3]/OtherSideRoomID").InnerText);
         }
 
         // Vani adiacenti senza doppioni anche con tre nodi dello stesso vano; il vano dall'altra parte di un solaio.

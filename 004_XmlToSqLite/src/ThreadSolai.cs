@@ -101,8 +101,8 @@ namespace XmlToSqLite
                         + "," + superficieInterna.ToString().Replace(',', '.')
                         + "," + superficieEsterna.ToString().Replace(',', '.')
                         + "," + superficieDispersa.ToString().Replace(',', '.')
-                        + "," + volumeDispersa.ToString().Replace(',', '.')
                         + "," + volume.ToString().Replace(',', '.')
+                        + "," + volumeDispersa.ToString().Replace(',', '.')
                         + "," + disperdente
                         + ",'" + material.Replace("'", "''")
                         + "'," + thickness.ToString().Replace(',', '.')

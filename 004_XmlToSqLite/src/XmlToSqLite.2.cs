@@ -106,8 +106,8 @@ namespace XmlToSqLite {
                     double superficie = Math.Round(Double.Parse(muro.SelectSingleNode("Area").InnerText.Replace('.', ',')), 4);
                     double sup_est = Math.Round(XmlToSqLite.WallExternalSurface(muro), 4);
                     double sup_disp = Math.Round(XmlToSqLite.WallDispersantSurface(muro), 4);
-                    double volume = Math.Round(XmlToSqLite.WallNonDispersantVolume(muro), 4);
-                    double volume_disp = Math.Round(XmlToSqLite.WallDispersantVolume(muro), 4);
+                    double volume = Math.Round(XmlToSqLite.WallDispersantVolume(muro), 4);
+                    double volume_disp = Math.Round(XmlToSqLite.WallNonDispersantVolume(muro), 4);
                     int disperdente;
                     if(muro.SelectSingleNode("OtherSideRoomID").InnerText.Equals("-1") || muro.SelectSingleNode("OtherSideRoomID").InnerText.Equals("0")) {
                         disperdente = 1;

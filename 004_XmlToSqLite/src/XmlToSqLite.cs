@@ -465,7 +465,8 @@ namespace XmlToSqLite
                 // new external floor. A room with no Floor throws here.
                 int IDTail = int.Parse(RoomNode.SelectNodes("Floor[not(preceding-sibling::Floor/Area >= Area) and not(following-sibling::Floor/Area > Area)]")[0].Attributes["ID"].InnerText);
                 Double minArea = Double.MaxValue;
-                XmlNode minNode = null;
+                // The smallest floor with a thickness, or the first floor when none has one.
+                XmlNode minNode = RoomNode.SelectSingleNode("Floor");
                 foreach (XmlNode n in FloorsNodes)
                 {
                     FloorsAreaRoot += Double.Parse(n.SelectSingleNode("Area").InnerText.Replace('.', ','));
@@ -837,7 +838,7 @@ namespace XmlToSqLite
                         int Sync = SyncFile.SelectNodes("ARCHlineXP/*/*[UserParams/UserParam[@Code='EB'] and @ID='" + ElementId + "']").Count;
                         WindowElement += "INSERT INTO Elementi(Nome,ID_ARCHLINE,Sup_int,Sup_est,Sup_disp,Volume,Volume_disp,Disperdente,[Set],Spessore,Lunghezza,Altezza,Compass,Gradient,Vano_adiacente,Vano,Tipo,Container,dim_agg_oriz,dim_agg_vert,dist_ostr_est,alt_ostr_est,alfa_vert,alfa_oriz,alfa_ostr,Sync) values('"
                             + ElementName + "'," + ElementId + "," + ElementSurface.ToString().Replace(',', '.') + "," + ElementSurface.ToString().Replace(',', '.') + "," + ElementSurface.ToString().Replace(',', '.')
-                            + "," + ElementVolDisp.ToString().Replace(',', '.') + "," + ElementVolume.ToString().Replace(',', '.') + "," + Disp + ",'" + Set + "'," + spess.ToString().Replace(',', '.')
+                            + "," + ElementVolume.ToString().Replace(',', '.') + "," + ElementVolDisp.ToString().Replace(',', '.') + "," + Disp + ",'" + Set + "'," + spess.ToString().Replace(',', '.')
                             + "," + ElementX.ToString().Replace(',', '.') + "," + ElementY.ToString().Replace(',', '.') + "," + ElementCompass.ToString().Replace(',', '.')
                             + "," + ElementGradient.ToString().Replace(',', '.') + "," + AdjecentRoomId + "," + RoomId + ",4," + Container + ",0,0,0,0,0,0,0," + Sync + ");";
                     }
@@ -898,7 +899,7 @@ namespace XmlToSqLite
                         int Sync = SyncFile.SelectNodes("ARCHlineXP/*/*[UserParams/UserParam[@Code='EB'] and @ID='" + ElementId + "']").Count;
                         WindowElement += "INSERT INTO Elementi(Nome,ID_ARCHLINE,Sup_int,Sup_est,Sup_disp,Volume,Volume_disp,Disperdente,[Set],Spessore,Lunghezza,Altezza,Compass,Gradient,Vano_adiacente,Vano,Tipo,Container,dim_agg_oriz,dim_agg_vert,dist_ostr_est,alt_ostr_est,alfa_vert,alfa_oriz,alfa_ostr,Sync) values('"
                             + ElementName + "'," + ElementId + "," + ElementSurface.ToString().Replace(',', '.') + "," + ElementSurface.ToString().Replace(',', '.') + "," + ElementSurface.ToString().Replace(',', '.')
-                            + "," + ElementVolDisp.ToString().Replace(',', '.') + "," + ElementVolume.ToString().Replace(',', '.') + "," + Disp + ",'" + Set + "'," + spess.ToString().Replace(',', '.')
+                            + "," + ElementVolume.ToString().Replace(',', '.') + "," + ElementVolDisp.ToString().Replace(',', '.') + "," + Disp + ",'" + Set + "'," + spess.ToString().Replace(',', '.')
                             + "," + ElementX.ToString().Replace(',', '.') + "," + ElementY.ToString().Replace(',', '.') + "," + ElementCompass.ToString().Replace(',', '.')
                             + "," + ElementGradient.ToString().Replace(',', '.') + "," + AdjecentRoomId + "," + RoomId + ",5," + Container + ",0,0,0,0,0,0,0," + Sync + ");";							
                     }
