@@ -20,12 +20,12 @@ namespace FensaLix
         {
             double tmp = 0;
             double ventVol = 0;
-            double volAria = 1200;
+            double rhoCpAria = 1200;
             for(int i=0;i<NumeroVani;i++)
             {
                 ventVol+=(bvek[i]*Volume[i]*ricambi[i])/3600;
             }
-            tmp = ventVol * volAria;
+            tmp = ventVol * rhoCpAria;
             return tmp;
         }
 
@@ -209,26 +209,26 @@ namespace FensaLix
             }
 
             /// <summary>
-            /// Type 1 multiplies the four values directly. Any other type uses (1 - due), and a due
-            /// of 0 is replaced by 0.2. Example: uno = 0.5, due = 0, tre = 0.6 and quattro = 2 give
+            /// Type 1 multiplies the four values directly. Any other type uses (1 - R_F), and an R_F
+            /// of 0 is replaced by 0.2. Example: Alfa_Fsh = 0.5, R_F = 0, Upw = 0.6 and Area = 2 give
             /// 0.5 × 0.8 × 0.6 × 2 = 0.48.
             /// </summary>
-            static double Asol(double tipo, double uno, double due, double tre, double quattro)
+            static double Asol(double tipo, double Alfa_Fsh, double R_F, double Upw, double Area)
             {
                 double out1 = 0;
 
                 if (tipo == 1)
                 {
-                    out1 = uno * due * tre * quattro;
+                    out1 = Alfa_Fsh * R_F * Upw * Area;
                 }
                 else
                 {
-                    if (due == 0)
+                    if (R_F == 0)
                     {
-                        due = 0.2;
+                        R_F = 0.2;
                     }
 
-                    out1 = uno * (1 - due) * tre * quattro;
+                    out1 = Alfa_Fsh * (1 - R_F) * Upw * Area;
                 }
 
                 return out1;
@@ -678,10 +678,10 @@ namespace FensaLix
             /// <returns></returns>
             public static double Eta_Hgn(double Qgn, double QHht, double Af, int TipStrut, double Htradj, double Hveadj)
             {
-                double out1 = 0, rapp = 0, A = 0, a1 = 1, a0 = 15;
+                double out1 = 0, rapp = 0, A = 0, a0 = 1, tao0 = 15;
                 rapp = Qgn / QHht;
                 // Example: tao = 15.28 gives A = 1 + 15.28 / 15 = 2.02.
-                A = a1 + (tao(Af, TipStrut, Htradj, Hveadj) / a0);
+                A = a0 + (tao(Af, TipStrut, Htradj, Hveadj) / tao0);
                 // A ratio of exactly 1 would make the fraction 0/0, so the limit A/(A+1) is used
                 // instead. The same value is used for a ratio of 0 or below.
                 if ((rapp > 0) && (rapp != 1))
@@ -714,11 +714,11 @@ namespace FensaLix
             /// <returns></returns>
             public static double Eta_Cls(double Qgn, double QCht, double Aw, double Af, int TipStrut, double Htradj, double Hveadj)
             {
-                double out1 = 0, rapp = 0, A = 0, cu = 8.1, gam0 = 17, gamw = 13;
+                double out1 = 0, rapp = 0, A = 0, a0 = 8.1, tao0 = 17, gamw = 13;
                 rapp = Qgn / QCht;
                 // A glazed-to-floor ratio Aw/Af lowers A. Af = 0 makes A non-finite. Example: tao
                 // = 17 and Aw/Af = 0.1 give 8.1 + 1 - 1.3 = 7.8.
-                A = cu + (tao(Af, TipStrut, Htradj, Hveadj) / gam0) - (gamw * (Aw / Af));
+                A = a0 + (tao(Af, TipStrut, Htradj, Hveadj) / tao0) - (gamw * (Aw / Af));
 
                 // Unlike heating, the exponents are negative, a ratio of 0 or below gives 1, and
                 // only a ratio of exactly 1 uses A/(A+1).

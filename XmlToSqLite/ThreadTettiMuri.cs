@@ -55,7 +55,7 @@ namespace XmlToSqLite {
                     String set = tetto.SelectSingleNode("Set").InnerText.Replace("'", "''"); 
                     double spessore = Math.Round(Double.Parse(tetto.SelectSingleNode("Thickness").InnerText.Replace('.', ',')), 4);
                     // Roofs have no length or height of their own, so both are written as 0.
-                    double larghezza = 0;
+                    double lunghezza = 0;
                     double altezza = 0;
                     double bussola = Math.Round(Double.Parse(tetto.SelectSingleNode("Compass").InnerText.Replace('.', ',')), 4);
                     double inclinazione = Math.Round(Double.Parse(tetto.SelectSingleNode("Gradient").InnerText.Replace('.', ',')), 4);
@@ -72,7 +72,7 @@ namespace XmlToSqLite {
                     // SQL needs '.' as the decimal point, so each formatted double has its comma
                     // turned back into a point. Roofs are Tipo 3 and this insert also sets Colore
                     // to 0.
-                    ret.Append("INSERT INTO Elementi(Nome,ID_ARCHLINE,Sup_int,Sup_est,Sup_disp,Volume,Volume_disp,Disperdente,[Set],Spessore,Lunghezza,Altezza,Compass,Gradient,Vano_adiacente,Vano,Tipo,dim_agg_oriz,dim_agg_vert,dist_ostr_est,alt_ostr_est,alfa_vert,alfa_oriz,alfa_ostr,Sync,Colore) values('" + nome + "'," + id_falda + "," + area.ToString().Replace(',', '.') + "," + sup_est.ToString().Replace(',', '.') + "," + sup_disp.ToString().Replace(',', '.') + "," + volume.ToString().Replace(',', '.') + "," + volume_disp.ToString().Replace(',', '.') + "," + disperdente + ",'" + set + "'," + spessore.ToString().Replace(',', '.') + "," + larghezza.ToString().Replace(',', '.') + "," + altezza.ToString().Replace(',', '.') + "," + bussola.ToString().Replace(',', '.') + "," + inclinazione.ToString().Replace(',', '.') + "," + vanoAdiacente + "," + ID_vano + ",3,0,0,0,0,0,0,0," + sync + "," + 0 + ");");
+                    ret.Append("INSERT INTO Elementi(Nome,ID_ARCHLINE,Sup_int,Sup_est,Sup_disp,Volume,Volume_disp,Disperdente,[Set],Spessore,Lunghezza,Altezza,Compass,Gradient,Vano_adiacente,Vano,Tipo,dim_agg_oriz,dim_agg_vert,dist_ostr_est,alt_ostr_est,alfa_vert,alfa_oriz,alfa_ostr,Sync,Colore) values('" + nome + "'," + id_falda + "," + area.ToString().Replace(',', '.') + "," + sup_est.ToString().Replace(',', '.') + "," + sup_disp.ToString().Replace(',', '.') + "," + volume.ToString().Replace(',', '.') + "," + volume_disp.ToString().Replace(',', '.') + "," + disperdente + ",'" + set + "'," + spessore.ToString().Replace(',', '.') + "," + lunghezza.ToString().Replace(',', '.') + "," + altezza.ToString().Replace(',', '.') + "," + bussola.ToString().Replace(',', '.') + "," + inclinazione.ToString().Replace(',', '.') + "," + vanoAdiacente + "," + ID_vano + ",3,0,0,0,0,0,0,0," + sync + "," + 0 + ");");
                 }
             }
         }

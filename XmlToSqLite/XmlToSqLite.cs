@@ -30,7 +30,7 @@ namespace XmlToSqLite
             // room ID, whose matching wall's Area is used as this wall's outer surface.
             if (OtherRoomID == -1 || OtherRoomID == 0 || OtherRoomID == -2)
             {
-                Double ListOffsetWidht = getNextWallTicknessOffset(wall);
+                Double ListOffsetNext = getNextWallTicknessOffset(wall);
                 Double ListOffsetPrevious = getPreviousWallTicknessOffset(wall);
                 // Decimal points are swapped for commas before parsing, so this parse only reads
                 // the export correctly under a culture whose decimal separator is a comma.
@@ -40,7 +40,7 @@ namespace XmlToSqLite
                 Double wH = Double.Parse(wall.SelectSingleNode("Area").InnerText.Replace('.', ',')) / lh;
                 // The line is extended by the corner offsets at both ends, so the outer face
                 // reaches the outer corners of the neighbouring walls.
-                lh += ListOffsetWidht + ListOffsetPrevious;
+                lh += ListOffsetNext + ListOffsetPrevious;
                 XmlNodeList externalfloor = wall.ParentNode.SelectNodes("Floor[OtherSideRoomID=-2 or OtherSideRoomID=-1 or OtherSideRoomID=0]");
                 // The outer face is raised by the average floor thickness, plus half of it again
                 // for each floor that faces outside, the ground (-2) or 0.
@@ -58,11 +58,11 @@ namespace XmlToSqLite
 
         public static Double WallDispersantSurface(XmlNode wall)
         {
-            Double ListOffsetWidht = getNextWallTicknessOffset(wall);
+            Double ListOffsetNext = getNextWallTicknessOffset(wall);
             Double ListOffsetPrevious = getPreviousWallTicknessOffset(wall);
             Double lh = Double.Parse(wall.SelectSingleNode("LineLength").InnerText.Replace('.', ','));
             Double wH = Double.Parse(wall.SelectSingleNode("Area").InnerText.Replace('.', ',')) / lh;
-            lh += ListOffsetWidht + ListOffsetPrevious;
+            lh += ListOffsetNext + ListOffsetPrevious;
             XmlNodeList externalfloor = wall.ParentNode.SelectNodes("Floor[OtherSideRoomID=0 or OtherSideRoomID=-1 or OtherSideRoomID=-2]");
             wH += GetFloorAvgTickness(wall.ParentNode) * (1 + 0.5 * externalfloor.Count);
             return lh * wH;
@@ -257,16 +257,16 @@ namespace XmlToSqLite
         public static List<int> getOtherRoomFloor(XmlNode Floor)
         {
             //currentRoom is taken from Floor Node
-            int x1 = int.Parse(Floor.Attributes["ID"].InnerText);
-            int x2 = int.Parse(Floor.ParentNode.Attributes["ID"].InnerText);
+            int floorID = int.Parse(Floor.Attributes["ID"].InnerText);
+            int currentRoom = int.Parse(Floor.ParentNode.Attributes["ID"].InnerText);
             XmlNode Document = Floor.ParentNode.ParentNode;
             // This finds rooms whose Floor with the same ID points back at this room, that is, the
             // room on the other side of this slab.
-            XmlNodeList source = Document.SelectNodes("Room[Floor[@ID='" + x1 + "']/OtherSideRoomID='" + x2 + "']");
+            XmlNodeList source = Document.SelectNodes("Room[Floor[@ID='" + floorID + "']/OtherSideRoomID='" + currentRoom + "']");
             List<int> result = new List<int>();
-            foreach (XmlNode result1 in source)
+            foreach (XmlNode room in source)
             {
-                result.Add(int.Parse(result1.Attributes["ID"].InnerText));
+                result.Add(int.Parse(room.Attributes["ID"].InnerText));
             }
             return result;
         }
@@ -483,11 +483,11 @@ namespace XmlToSqLite
                 {
                     MultipliedArea = 1;
                 }
-                Double outSideWall = MultipliedArea * RoomArea - FloorsAreaRoot;
+                Double missingFloorArea = MultipliedArea * RoomArea - FloorsAreaRoot;
                 // More than 10 m² left over is treated as a missing floor toward outside (-1),
                 // built from the smallest floor. A smaller remainder is spread over the existing
                 // floors.
-                if (outSideWall > 10)
+                if (missingFloorArea > 10)
                 {
                     //build xml data to add toputuput xml new floor nodes
                     String xmlS = "";
@@ -495,7 +495,7 @@ namespace XmlToSqLite
                     xmlS += "<Set>" + minNode.SelectSingleNode("Set").InnerText + "</Set>";
                     xmlS += "<x>1</x>";
                     xmlS += "<y>1</y>";
-                    xmlS += "<Area>" + outSideWall.ToString().Replace(',', '.') + "</Area>";
+                    xmlS += "<Area>" + missingFloorArea.ToString().Replace(',', '.') + "</Area>";
                     xmlS += "<Thickness>" + minNode.SelectSingleNode("Thickness").InnerText + "</Thickness>";
                     xmlS += "<LineLength>" + minNode.SelectSingleNode("LineLength").InnerText + "</LineLength>";
                     xmlS += "<Compass>" + minNode.SelectSingleNode("Compass").InnerText + "</Compass>";
@@ -511,10 +511,10 @@ namespace XmlToSqLite
                 {
                     // If no floor has a thickness other than 0, this divides by zero, and the loop
                     // below has nothing to update anyway.
-                    outSideWall = outSideWall / FloorsNodes.Count;
+                    missingFloorArea = missingFloorArea / FloorsNodes.Count;
                     foreach (XmlNode n in FloorsNodes)
                     {
-                        n.SelectSingleNode("Area").InnerText = (Double.Parse(n.SelectSingleNode("Area").InnerText.Replace('.', ',')) + outSideWall).ToString().Replace(',', '.');
+                        n.SelectSingleNode("Area").InnerText = (Double.Parse(n.SelectSingleNode("Area").InnerText.Replace('.', ',')) + missingFloorArea).ToString().Replace(',', '.');
                     }
                 }
             }
@@ -522,17 +522,17 @@ namespace XmlToSqLite
 
         public static Double FloorExternalSurface(XmlNode floor)
         {
-            XmlNode myself = floor.ParentNode;
+            XmlNode room = floor.ParentNode;
             // Get ARea Total	
             //(TotaleAreaPareti corrette al 50% nel caso di pareti non disperdenti +
             // TotaleArePareti intere nel caso di disperdenti ) * (Area Superificie / TotaleArea)
             // piu area Superificie
-            Double Stot = Double.Parse(myself.SelectSingleNode("RoomArea").InnerText.Replace('.', ','));
+            Double Stot = Double.Parse(room.SelectSingleNode("RoomArea").InnerText.Replace('.', ','));
             Double Area = Double.Parse(floor.SelectSingleNode("Area").InnerText.Replace('.', ','));
             // Shared walls count for half their footprint and outward walls in full. The total is
             // split across floors by their share of RoomArea and added to the floor area.
-            Double walls = ((getWallBaseArea(myself, false) / 2) + //non disperdenti
-                            getWallBaseArea(myself, true) //disperdenti
+            Double walls = ((getWallBaseArea(room, false) / 2) + //non disperdenti
+                            getWallBaseArea(room, true) //disperdenti
                             ) * (Area / Stot) + Area;
             return walls;
         }
