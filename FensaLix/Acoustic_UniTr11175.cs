@@ -28,8 +28,7 @@ public class Acoustic_UniTr11175
 			// Log ratio of the two surface masses; equal masses give 0, so every formula below
 			// reduces to its constant term. mi must be non-zero and the ratio positive, or the
 			// result is infinite or NaN.
-			double a = Math.Log10(mpi/mi);
-			return a;
+			return Math.Log10(mpi/mi);
 		}
 		/// <summary>
 		/// Determina il parametro intermedio calcolato Kij  Pagina 11 cap. 3.1.3
@@ -116,7 +115,7 @@ public class Acoustic_UniTr11175
 			
 			// Rounded to two decimals; callers sum these values inside logarithms, so the rounding
 			// carries into R'w.
-			return Convert.ToDouble(Math.Round(risultato,2));
+			return Math.Round(risultato,2);
 		}
 
 		/// <param name="tipo">Tipologia delle pareti in opera</param>
@@ -219,11 +218,9 @@ public class Acoustic_UniTr11175
 		/// <returns></returns>
 		private static double  Rij_w(double Ri_w,double Rj_w,double DRij_w,double Kij,double Sd,double lij)
 		{
-			double risultato = 0;
 			// Mean of the two Rw values plus level difference, Kij and the area term
 			// 10·log10(Sd/lij). Example: Sd=10, lij=4 adds about 3.98.
-			risultato = (Ri_w + Rj_w)/2 + DRij_w + Kij + 10*Math.Log10(Sd/lij);
-			return risultato;
+			return (Ri_w + Rj_w)/2 + DRij_w + Kij + 10*Math.Log10(Sd/lij);
 		}
 
 
@@ -245,7 +242,6 @@ public class Acoustic_UniTr11175
 			// rows n+1..2n the matching elements on the other side; column 0 is area, column 1
 			// surface mass.
 			int n1 = n*2+1;
-			int n2 = n1;
 
 			// Three paths per junction (Ff, Fd, Df) plus the direct path; index 0 is left unused
 			// in karray.
@@ -263,7 +259,7 @@ public class Acoustic_UniTr11175
 				karray[i * 3 + 3] = Df; // Interna
 			}
 			//determino Rw
-			for (i=0;i<n2;i++) 
+			for (i=0;i<n1;i++) 
 			{
 				rw[i,0] = Rw(str[i,1],formulaRw);
 				//Le matrici D ancora non sono utilizzate e sono a 0.
@@ -342,7 +338,6 @@ public class Acoustic_UniTr11175
 			int i,n = tipo.GetLength(0);
 			double Ff=0,Fd=0,Df=0;
 			int n1 = n*2+1;
-			int n2 = n1;
 
 			double[] karray = new double[n*3+1];
 			double[,] rw = new double[n1,2];
@@ -356,7 +351,7 @@ public class Acoustic_UniTr11175
 				karray[i * 3 + 3] = Df; // Interna
 			}
 			//determino Rw
-			for (i=0;i<n2;i++) 
+			for (i=0;i<n1;i++) 
 			{
 				rw[i,0] = Rw[i];
 				//Le matrici D ancora non sono utilizzate e sono a 0.
@@ -425,11 +420,9 @@ public class Acoustic_UniTr11175
 		/// <returns></returns>
 		public static double L1nw(double Lnweq,double DLw,double K)
 		{
-			double risultato = 0;
 			// Impact level: equivalent floor level minus covering reduction plus flanking
 			// correction K.
-			risultato = Lnweq - DLw + K;	
-			return risultato;
+			return Lnweq - DLw + K;
 		}
 
 
@@ -474,10 +467,9 @@ public class Acoustic_UniTr11175
 		{
 			double Risultato=0;
 			double m=500;
-			double fh = 0;
 			// Resonance frequency of the floating floor, 160·sqrt(s1/m1s). Example: s1=20, m1s=80
 			// gives fh=80.
-			fh = 160* Math.Sqrt(s1 / m1s);
+			double fh = 160* Math.Sqrt(s1 / m1s);
 
 			switch(TipoMassetto)
 			{
@@ -526,7 +518,6 @@ public class Acoustic_UniTr11175
 			TabellaRigidità[12]= new double[10]{800,6,4,4,3,2,2,2,1,1};
 			TabellaRigidità[13]= new double[10]{900,6,5,4,3,3,2,2,2,2};
 			double[][] TR = TabellaRigidità;
-			double risultato = 0;
 			int i,j;
 			i = 0;
 			j = 0;
@@ -542,9 +533,7 @@ public class Acoustic_UniTr11175
 
 			// The result is the row and column just above ms and mmp, or the last ones beyond the
 			// table; ms below 100 stops at row 0 and returns a header value.
-			risultato = TR[i][j];
-			
-			return risultato;
+			return TR[i][j];
 		}
 
 		/// <summary>
@@ -555,10 +544,8 @@ public class Acoustic_UniTr11175
 		/// <returns>L1'nTw</returns>
 		public static double L1nTw(double L1nw,double V)
 		{
-			double risultato = 0;
 			// Normalised to a 30 m³ reference volume; V=60 lowers the level by about 3.01.
-			risultato = L1nw - 10*Math.Log10(V/30);
-			return risultato;
+			return L1nw - 10*Math.Log10(V/30);
 		}
 	}
 
@@ -577,12 +564,10 @@ public class Acoustic_UniTr11175
 		/// <returns></returns>
 		public static double D2m_nTw(double R1w, double delta_L, double V, double Stot)
 		{
-			double risultato = 0;
-			double comprt = (double)0.5;  //0.5 m3 è il volume minimo dello scatalo sonoro
+			double comprt = 0.5;  //0.5 m3 è il volume minimo dello scatalo sonoro
 			// comprt is 0.5, so the divisor is 3·Stot. Example: V=60, Stot=10 adds 10·log10(2) ≈
 			// 3.01.
-			risultato = R1w + delta_L + 10* Math.Log10(V/(6*comprt*Stot));
-			return risultato;
+			return R1w + delta_L + 10* Math.Log10(V/(6*comprt*Stot));
 		}
 
 		/// <summary>
@@ -597,7 +582,7 @@ public class Acoustic_UniTr11175
 		public static double R1w(int n_sup,double[] Si,double[] Ri,int n_pelemt,double[] Dnei)
 		{
 			int i;
-			double r1w = 0,S_to = 0;
+			double S_to = 0;
 			// A0=10 m² is the reference absorption area for the small elements Dn,e.
 			double A0 = 10;                 // Area di assorbimento di riferimento
 			double DL2 = 2;
@@ -623,10 +608,7 @@ public class Acoustic_UniTr11175
 			
 			// The small elements add to the same energy sum, then a fixed DL2 of 2 dB is
 			// subtracted.
-			r1w = -10*Math.Log10((rw_p+rw_pE))-DL2;
-		
-		
-			return r1w;
+			return -10*Math.Log10((rw_p+rw_pE))-DL2;
 		}
 
 	}

@@ -14,13 +14,9 @@ namespace FensaLix
        /// <returns></returns>
        public static double EPgl(double EPiinv, double EPacs, double Fpe)
        { 
-           double tmp=0, out1=0;
-
            // Example: EPiinv = 10 and Fpe = 2 give 10 × 2 × 11.86 = 237.2, and EPacs is added
            // after that.
-           tmp=EPiinv*Fpe*11.86;
-           out1=tmp+EPacs;
-           return out1;
+           return EPiinv*Fpe*11.86+EPacs;
        }
 
        /// <summary>
@@ -31,10 +27,7 @@ namespace FensaLix
        /// <returns></returns>
        public static double EPgl(double EPi, double EPacs)
        {
-           double o1=0;
-
-           o1=EPi+EPacs;
-           return o1;
+           return EPi+EPacs;
        }
 
        /// <summary>
@@ -45,9 +38,7 @@ namespace FensaLix
        /// <returns></returns>
        public static double EPi(double EPiinv, double eta)
        {
-           double o1=0;
-           o1=EPiinv/eta;
-           return o1;
+           return EPiinv/eta;
        }
 
        /// <summary>

@@ -56,7 +56,6 @@ namespace FensaLix
            /// </summary>
            public static double Giorni(int Zclima, int periodo, int mese)
            {
-               double d = 0;
                double[] giorni = new double[12];
                switch (periodo)
                {
@@ -133,8 +132,7 @@ namespace FensaLix
                }
                // mese is a 0-based index here (0 = January). A value outside 0–11 throws
                // IndexOutOfRangeException.
-               d = Convert.ToDouble(giorni[mese]);
-               return d;
+               return giorni[mese];
            }
         }
     }

@@ -24,10 +24,8 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Pve(double fe,double psat_e)
 		{
-			double risultato = 0;
 			// fe is a fraction 0-1, so the result has the units of psat_e.
-			risultato = fe * psat_e;
-			return risultato;
+			return fe * psat_e;
 		}
 
 		/// <summary>
@@ -38,9 +36,7 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Pvi(double pe,double Dp)
 		{
-			double risultato = 0;
-			risultato = pe + Dp;
-			return risultato;
+			return pe + Dp;
 		}
 
 		/// <summary>
@@ -54,10 +50,8 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double fRsi(double fsi, double fe, double fi)
 		{
-			double risultato = 0;
 			// fe equal to fi divides by zero.
-			risultato = (fsi - fe)/(fi-fe);
-			return risultato;
+			return (fsi - fe)/(fi-fe);
 		}
 
 		/// <summary>
@@ -71,9 +65,7 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double fRsi_min(double fsi_min, double fe, double fi)
 		{
-			double risultato = 0;
-			risultato = (fsi_min - fe)/(fi-fe);
-			return risultato;
+			return (fsi_min - fe)/(fi-fe);
 		}
 
 		/// <summary>
@@ -84,9 +76,7 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Dv(double vi, double ve)
 		{
-			double risultato = 0;
-			risultato = vi - ve;
-			return risultato;
+			return vi - ve;
 		}
 
 		/// <summary>
@@ -101,9 +91,7 @@ namespace FensaLix
 		/// <returns>Sd</returns>
 		public static double Sd(double mi, double d)
 		{
-			double risultato = 0;
-			risultato = mi * d;
-			return risultato;
+			return mi * d;
 		}
 
 		/// <summary>
@@ -161,11 +149,9 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Psat_i_lim(double pi)
 		{
-			double risultato = 0;
 			// Dividing by 0.8 gives the saturation pressure at which pi would reach 80 % relative
 			// humidity. Example: 1500 Pa gives 1875 Pa.
-			risultato = pi/0.8;
-			return risultato;
+			return pi/0.8;
 
 		}
 
@@ -179,10 +165,8 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Gvap(double mi, double s, double Pi, double Pe)
 		{
-			double risultato = 0;
 			// mi·s is the equivalent air-layer thickness; a zero value divides by zero.
-			risultato = (D_aria * (Pi - Pe)/(mi * s));
-			return risultato;
+			return (D_aria * (Pi - Pe)/(mi * s));
 		}
 
 		/// <summary>
@@ -195,11 +179,9 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Tn(double Rn, double Rt, double Ti, double Te)
 		{
-			double risultato = 0;
 			// Linear temperature at the interface where the cumulative resistance is Rn. Rn=Rt
 			// returns Ti and Rn=0 returns Te.
-			risultato = Te + (Rn/Rt)*(Ti - Te); 
-			return risultato;
+			return Te + (Rn/Rt)*(Ti - Te);
 		}
 
 		/// <summary>
@@ -212,19 +194,19 @@ namespace FensaLix
 			double risultato = 0;
 			// Layer resistance only; strat rows are thickness and conductivity.
 			risultato = Energy_UniEnIso6946.Rtot(strat);
-			double Rs1 = (double)0.04;
+			double Rs1 = 0.04;
 			double Rs2;
 			switch(tipo)
 			{
 				case 1:
-					Rs2 = (double)0.13;
+					Rs2 = 0.13;
 					break;
 				case 2:
-					Rs2 = (double)0.25;
+					Rs2 = 0.25;
 					break;
 				// Unknown types fall back to 0.25, the same as type 2.
 				default: // 2 condensa nel punto di vista diretto
-					Rs2 = (double)0.25;
+					Rs2 = 0.25;
 					break;
 			}
 			// Rs1 0.04 is always added as the other surface resistance.

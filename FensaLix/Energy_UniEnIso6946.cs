@@ -17,8 +17,7 @@ namespace FensaLix
 		public static double Invers(double Val)
 		{
 			// Val=0 gives infinity rather than an exception.
-			double risultato = 1/Val;
-			return risultato;
+			return 1/Val;
 		}
        		
 		/// <summary>
@@ -78,9 +77,7 @@ namespace FensaLix
 		/// <returns></returns>
 		public static double Rtot(double Rt,double Rsi, double Rse)
 		{
-			double Rtot = 0;
-			Rtot = Rsi + Rt + Rse;
-			return Rtot;
+			return Rsi + Rt + Rse;
 		}
 
 		/// <summary>
@@ -140,7 +137,7 @@ namespace FensaLix
 				case 9: 
 					Rsi = 0.1;
 					Rse = 0.1;
-					Rtot = Rtot + Rsi + Rse;;
+					Rtot = Rtot + Rsi + Rse;
 					break;
 				default:
 					// An unknown VersoTipo returns 0, not the input Rtot.

@@ -18,15 +18,13 @@ namespace FensaLix
         /// <returns></returns>
         public static double Hve_adj(int NumeroVani ,double[] Volume, double[] ricambi, double[] bvek)
         {
-            double tmp = 0;
             double ventVol = 0;
             double rhoCpAria = 1200;
             for(int i=0;i<NumeroVani;i++)
             {
                 ventVol+=(bvek[i]*Volume[i]*ricambi[i])/3600;
             }
-            tmp = ventVol * rhoCpAria;
-            return tmp;
+            return ventVol * rhoCpAria;
         }
 
         /// <summary>
@@ -41,7 +39,7 @@ namespace FensaLix
             /// </summary>
             public static double Qsol(int n_Sup, double t, int Zclima, int periodo, int mese, int[] tipo, int[] orientamento, double[] incl, double[,] Fhor_DTab, double[] alfa_Fhor, double[,] Fov_DTab, double[] alfa_Fov, double[,] Ffin_DTab, double[] alfa_Ffin, double[] Alfa_Fsh, double[] Upw, double[] R_F, double[] Area, double[,] dim, double[] Isol, double[] b_trl)
             {
-                double tmp = 0, Qsol = 0;
+                double tmp = 0;
                 double[] Asol = new double[n_Sup];
                 double[,] Fsh_ob = new double[n_Sup, 4];
                 double[,] Asol_k = new double[n_Sup, 5];
@@ -174,8 +172,7 @@ namespace FensaLix
                 }
                 // The daily mean gain is multiplied by the days in the period and by 24 hours.
                 // Example: a summed gain of 100 over 31 days gives 100 × 31 × 24 = 74400.
-                Qsol = tmp * giorni[mese-1] * 24;
-                return Qsol;
+                return tmp * giorni[mese-1] * 24;
             }
 
             /// <summary>
@@ -184,28 +181,20 @@ namespace FensaLix
             /// </summary>
             static double Fsh_ob_k(double Fhor, double Fov, double Ffin)
             {
-                double out1 = 0, tmp1 = 0, tmp2 = 0, tmp3 = 0;
-
-                tmp1 = Fhor;
-                tmp2 = Fov;
-                tmp3 = Ffin;
-
-                if (tmp1 == 0)
+                if (Fhor == 0)
                 {
-                    tmp1 = 1;
+                    Fhor = 1;
                 }
-                if (tmp2 == 0)
+                if (Fov == 0)
                 {
-                    tmp2 = 1;
+                    Fov = 1;
                 }
-                if (tmp3 == 0)
+                if (Ffin == 0)
                 {
-                    tmp3 = 1;
+                    Ffin = 1;
                 }
 
-                out1 = tmp1 * tmp2 * tmp3;
-
-                return out1;
+                return Fhor * Fov * Ffin;
             }
 
             /// <summary>
@@ -283,9 +272,7 @@ namespace FensaLix
             /// <returns></returns>
             static double Fsol_k(double Fsh_ob_k, double Asol_k, double Isol_k)
             {
-                double Fsol_k = 0;
-                Fsol_k = Fsh_ob_k * Asol_k * Isol_k;
-                return Fsol_k;
+                return Fsh_ob_k * Asol_k * Isol_k;
             }
 
             /// <summary>
@@ -295,7 +282,7 @@ namespace FensaLix
             /// </summary>
             public static double Qsol_Mensile(int n_Sup, int Zclima, int periodo, int mese, double[] tipo, double[] incl, double[] Fhor_DTab, double[] Fov_DTab, double[] Ffin_DTab, double[] Alfa_Fsh, double[] Upw, double[] R_F, double[] Area, double Isol, double lat)
             {
-                double tmp = 0, Qsol_Mensile = 0;
+                double tmp = 0;
                 double[] Asol = new double[n_Sup];
                 double[,] Fsh_ob = new double[n_Sup, 4];
                 double[,] Asol_k = new double[n_Sup, 5];
@@ -411,8 +398,7 @@ namespace FensaLix
                 {
                     tmp = tmp + Asol[i];
                 }
-                Qsol_Mensile = tmp * giorni[mese - 1] * 24;
-                return Qsol_Mensile;
+                return tmp * giorni[mese - 1] * 24;
             }
 
             /// <summary>
@@ -424,10 +410,8 @@ namespace FensaLix
             /// <returns></returns>
             public static double Qint(int periodo, int[] tempo, double apporti)
             {
-                double Qint = 0;
                 // tempo is indexed directly by periodo, so it needs periodo + 1 entries.
-                Qint = tempo[periodo] * apporti;
-                return Qint;
+                return tempo[periodo] * apporti;
             }
 
             /// <summary>
@@ -438,9 +422,7 @@ namespace FensaLix
             /// <returns></returns>
             public static double Qint(int ore, double apporti)
             {
-                double Qint = 0;
-                Qint = ore * apporti;
-                return Qint;
+                return ore * apporti;
             }
         }
 
@@ -460,19 +442,15 @@ namespace FensaLix
 
             public static double QHtr(double Htr_adj, double Tint, double Test, double tempo, double ExFlusso)
             {
-                double out1 = 0;
                 // ExFlusso is a rate that is multiplied by the same time as the transmission term.
                 // Example: Htr_adj = 200, Tint - Test = 15, tempo = 720 and ExFlusso = 10 give
                 // 2160000 + 7200.
-                out1 = (Htr_adj * (Tint - Test) * tempo) + (ExFlusso * tempo);
-                return out1;
+                return (Htr_adj * (Tint - Test) * tempo) + (ExFlusso * tempo);
             }
 
             static double Qtr(double Htr_adj, double Tint_set_H, double Te, double Tempo)
             {
-                double out1 = 0;
-                out1 = Htr_adj * (Tint_set_H - Te) * Tempo;
-                return out1;
+                return Htr_adj * (Tint_set_H - Te) * Tempo;
             }
 
             public static double ExtraFlusso(int NumeroElementi, double[] AlfaElemento, double[] AreaElemento, double[] Ue, double[] emissivity)
@@ -493,11 +471,9 @@ namespace FensaLix
 
             public static double QHve(double Hve_adj, double Tint_set_H, double Te, double Tempo)
             {
-                double out1 = 0;
                 // Example: Hve_adj = 50, Tint_set_H - Te = 15 and Tempo = 720 give 540000. A
                 // negative temperature difference gives a negative exchange.
-                out1 = Hve_adj * (Tint_set_H - Te) * Tempo;
-                return out1;
+                return Hve_adj * (Tint_set_H - Te) * Tempo;
             }
         }
 
@@ -517,16 +493,12 @@ namespace FensaLix
             /// </summary>
             public static double QCtr(double Htr_adj, double Tint, double Test, double tempo, double ExFlusso)
             {
-                double out1 = 0;
-                out1 = (Htr_adj * (Tint - Test) * tempo) + (ExFlusso * tempo);
-                return out1;
+                return (Htr_adj * (Tint - Test) * tempo) + (ExFlusso * tempo);
             }
 
             static double Qtr(double Htr_adj, double Tint_set_C, double Te, double Tempo)
             {
-                double out1 = 0;
-                out1 = Htr_adj * (Tint_set_C - Te) * Tempo;
-                return out1;
+                return Htr_adj * (Tint_set_C - Te) * Tempo;
             }
 
             public static double ExtraFlusso(int NumeroElementi, double[] AlfaElemento, double[] AreaElemento, double[] Ue, double[] emissivity)
@@ -546,10 +518,8 @@ namespace FensaLix
 
             public static double QCve(double Hve_adj, double Tint_set_C, double Te, double Tempo)
             {
-                double out1 = 0;
                 // When Te is above the set point, the result is negative.
-                out1 = Hve_adj * (Tint_set_C - Te) * Tempo;
-                return out1;
+                return Hve_adj * (Tint_set_C - Te) * Tempo;
             }
         }
         /// <summary>
@@ -562,8 +532,7 @@ namespace FensaLix
             /// </summary>
             public static double Htradj(double Hd, double Hg, double Hu, double Ha)
             {
-                double out1 = Hd + Hg + Hu + Ha;
-                return out1;
+                return Hd + Hg + Hu + Ha;
             }
 
             /// <summary>
@@ -628,8 +597,7 @@ namespace FensaLix
             /// <returns></returns>
             public static double Ha()
             {
-                double out1 = 0;
-                return out1;
+                return 0;
             }
         }
 
@@ -643,7 +611,7 @@ namespace FensaLix
             /// </summary>
             static double tao(double Af, int TipStrut, double Htradj, double Hveadj)
             {
-                double out1 = 0, c = 0;
+                double c = 0;
                 switch (TipStrut)
                 {
                     case (1):
@@ -662,8 +630,7 @@ namespace FensaLix
                         c = 370000 * Af;
                         break;
                 }
-                out1 = c / 3600 / (Htradj + Hveadj);
-                return out1;
+                return c / 3600 / (Htradj + Hveadj);
             }
 
             /// <summary>

@@ -64,8 +64,7 @@ namespace UNITS
             // Ratio of area·U toward outside (res) over the total toward outside and conditioned
             // rooms. Example: res 6, req 2 gives 0.75. With no counted walls both sums are zero
             // and the result is 0.0, as for a conditioned room.
-            double s = (req + res) == 0 ? 0.0 : res / (req + res);
-            return s;
+            return (req + res) == 0 ? 0.0 : res / (req + res);
         }
     }
 }

@@ -13,13 +13,13 @@ namespace XmlToSqLite
 
         private const string _dllLocation = "Ade.2010.dll";
 
-        [DllImport("Ade.2010.dll")]
+        [DllImport(_dllLocation)]
         private static extern void AdeSendCommandString(String command);
 
-        [DllImport("Ade.2010.dll")]
+        [DllImport(_dllLocation)]
         private static extern void AdeConnect(Int32 HWnd);
 
-        [DllImport("Ade.2010.dll")]
+        [DllImport(_dllLocation)]
         private static extern void AdeDisconnect();
 
 
@@ -335,7 +335,7 @@ namespace XmlToSqLite
                 }
                 else if (!disperdente && OtherRoomId != -1)
                 {
-                    result += (2 * length + ((r) + (k))) * th / 2; ;
+                    result += (2 * length + ((r) + (k))) * th / 2;
                 }
             }
             return result;
@@ -531,10 +531,9 @@ namespace XmlToSqLite
             Double Area = Double.Parse(floor.SelectSingleNode("Area").InnerText.Replace('.', ','));
             // Shared walls count for half their footprint and outward walls in full. The total is
             // split across floors by their share of RoomArea and added to the floor area.
-            Double walls = ((getWallBaseArea(room, false) / 2) + //non disperdenti
+            return ((getWallBaseArea(room, false) / 2) + //non disperdenti
                             getWallBaseArea(room, true) //disperdenti
                             ) * (Area / Stot) + Area;
-            return walls;
         }
 
         public static Double FloorDisperdantVolume(XmlNode floor)
@@ -752,7 +751,7 @@ namespace XmlToSqLite
                 // Sync counts the exported items with an EB user parameter and this ID: 1 means
                 // the item was already marked, 0 means it is new.
                 int Sync = SyncFile.SelectNodes("ARCHlineXP/*/*[UserParams/UserParam[@Code='EB'] and @ID='" + RoomId + "']").Count;
-				query.CommandText = "INSERT INTO Vani(ID,Nome,Sup_int,Volume,Altezza,Piano,ZE,ID_ARCHLINE,Sup_est,ZA,Sync) VALUES(" + RoomId + ",'" + RoomFunzion + "'," + RoomArea.ToString().Replace(',', '.') + "," + RoomVolume.ToString().Replace(',', '.') + "," + RoomHeight.ToString().Replace(',', '.') + "," + RoomLevelName + "," + Tipology + "," + RoomId + "," + AreaSup.ToString().Replace(',', '.') + "," + idZe + "," + Sync + ")"; ;
+				query.CommandText = "INSERT INTO Vani(ID,Nome,Sup_int,Volume,Altezza,Piano,ZE,ID_ARCHLINE,Sup_est,ZA,Sync) VALUES(" + RoomId + ",'" + RoomFunzion + "'," + RoomArea.ToString().Replace(',', '.') + "," + RoomVolume.ToString().Replace(',', '.') + "," + RoomHeight.ToString().Replace(',', '.') + "," + RoomLevelName + "," + Tipology + "," + RoomId + "," + AreaSup.ToString().Replace(',', '.') + "," + idZe + "," + Sync + ")";
                 query.ExecuteNonQuery();
             }
 
@@ -779,9 +778,7 @@ namespace XmlToSqLite
                     {
                         int ElementId = int.Parse(element.Attributes["ID"].InnerText);
                         String ElementName = "FINESTRA " + ElementId;
-                        Double ElementSurface = Double.Parse(element.SelectSingleNode("Area").InnerText.Replace('.', ','));
-                        Double elementSurface = Math.Round(ElementSurface, 4);
-                        ElementSurface = elementSurface;
+                        Double ElementSurface = Math.Round(Double.Parse(element.SelectSingleNode("Area").InnerText.Replace('.', ',')), 4);
                         Double ElementVolDisp;
                         //Intanto 2 nodi fittizzi
                         Double ElementX = Double.Parse(element.SelectSingleNode("x").InnerText.Replace('.', ','));
@@ -794,7 +791,7 @@ namespace XmlToSqLite
                             w = getPreviousXmlNode(w);
                         }
                         Double spess = Math.Round(Double.Parse(w.SelectSingleNode("Thickness").InnerText.Replace('.', ',')), 4);
-                        Double ElementVolume = (ElementSurface * spess); ;
+                        Double ElementVolume = (ElementSurface * spess);
                         int Disp;
                         if (element.SelectSingleNode("OtherSideRoomID").InnerText.Equals("-1") || element.SelectSingleNode("OtherSideRoomID").InnerText.Equals("0"))
                         {
@@ -847,9 +844,7 @@ namespace XmlToSqLite
                     {
                         int ElementId = int.Parse(element.Attributes["ID"].InnerText);
                         String ElementName = "PORTA " + ElementId;
-                        Double ElementSurface = Double.Parse(element.SelectSingleNode("Area").InnerText.Replace('.', ','));
-                        Double elementSurface = Math.Round(ElementSurface, 4);
-                        ElementSurface = elementSurface;
+                        Double ElementSurface = Math.Round(Double.Parse(element.SelectSingleNode("Area").InnerText.Replace('.', ',')), 4);
                         Double ElementVolDisp;
                         //Intanto 2 nodi fittizzi
                         Double ElementX = Double.Parse(element.SelectSingleNode("x").InnerText.Replace('.', ','));
@@ -860,7 +855,7 @@ namespace XmlToSqLite
                             w = getPreviousXmlNode(w);
                         }
                         Double spess = Math.Round(Double.Parse(w.SelectSingleNode("Thickness").InnerText.Replace('.', ',')), 4);
-                        Double ElementVolume = (ElementSurface * spess); ;
+                        Double ElementVolume = (ElementSurface * spess);
                         int Disp;
                         if (element.SelectSingleNode("OtherSideRoomID").InnerText.Equals("-1") || element.SelectSingleNode("OtherSideRoomID").InnerText.Equals("0"))
                         {
