@@ -45,7 +45,7 @@ namespace Tests
             File.Delete(db);
         }
 
-        // J12; il muro verso il vano 3, non riscaldato, non conta.
+        // Il muro verso il vano 3, non riscaldato, non conta.
         [Fact]
         public void VanoNonRiscaldato_BtrxETemperatura()
         {

@@ -88,7 +88,6 @@ namespace Tests
             return X.InsertDataIntoSQlite(db, progetto);
         }
 
-        // J13
         [Fact]
         public void InsertDataIntoSQlite_VaniElementiEComandoAlCad()
         {
@@ -159,7 +158,6 @@ namespace Tests
             }
         }
 
-        // J14
         [Fact]
         public void Coerenza_VaniPuntatiEDueEsportazioni()
         {
@@ -173,7 +171,7 @@ namespace Tests
             Assert.False(X.CoerencyControl(p));
         }
 
-        // J15: 8 muri (il 12 in entrambi i vani), 4 solai, nessuna falda, 1 finestra, nessuna porta.
+        // 8 muri (il 12 in entrambi i vani), 4 solai, nessuna falda, 1 finestra, nessuna porta.
         [Fact]
         public void SyncronousFile_ConteggiPerTipo()
         {
@@ -184,7 +182,7 @@ namespace Tests
             Assert.Equal("8|4|0|1|0", string.Join("|", new[] { "CountWall", "CountFloor", "CountRoof", "CountWindow", "CountDoor" }.Select(t => d.SelectSingleNode("CountElement/" + t).InnerText)));
         }
 
-        // J16: un muro finto (verso il suo stesso vano, 1 m, 3 m², 0,1 m a 90° dal precedente) torna nel vano.
+        // Un muro finto (verso il suo stesso vano, 1 m, 3 m², 0,1 m a 90° dal precedente) torna nel vano.
         [Fact]
         public void DeleteFakeWall_RestituisceAreaEVolume()
         {
@@ -235,7 +233,7 @@ namespace Tests
             Assert.Equal("-2|0", p.SelectSingleNode("//Floor[@ID=16]/OtherSideRoomID").InnerText + "|" + p.SelectSingleNode("//Floor[@ID=26]/OtherSideRoomID").InnerText);
         }
 
-        // J17: il sostituto della Ade.2010.dll scrive il comando in ADE_LOG.
+        // Il sostituto della Ade.2010.dll scrive il comando in ADE_LOG.
         [Fact]
         public void SendCommandtoArchline_ArrivaAlCad()
         {
